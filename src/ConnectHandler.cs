@@ -1,0 +1,4 @@
+namespace TB5TraceView
+{
+	public delegate void ConnectHandler(TraceProcessor Sender);
+}
