@@ -50,14 +50,6 @@ namespace TB5TraceView
 			}
 		}
 
-		public string Text
-		{
-			get
-			{
-				return m_Text;
-			}
-		}
-
 		public override string ToString()
 		{
 			return m_Level + "  " + m_Group + "  " + m_File + "(" + m_Line + ")  " + m_Text;
