@@ -53,16 +53,16 @@ namespace TB5TraceView
 			ListNewMessages();
 		}
 
-		// Lists the processor's messages that are not looked at yet, those that the filter shows
+		// Lists the processor's messages that are not looked at yet, those that the filter shows,
+		// in one AddRange: under Mono each single Add takes as long as the list is
 		private void ListNewMessages()
 		{
-			TraceMessage[] messages = m_Processor.Messages;
-			for (; m_Listed < messages.Length; m_Listed++)
+			TraceMessage[] messages = m_Processor.GetMessages(m_Listed);
+			m_Listed += messages.Length;
+			TraceMessage[] shown = Array.FindAll(messages, msg => m_Filter.GetFilterBit(msg.Group, msg.Level) == 2);
+			if (shown.Length > 0)
 			{
-				if (m_Filter.GetFilterBit(messages[m_Listed].Group, messages[m_Listed].Level) == 2)
-				{
-					m_List.Items.Add(messages[m_Listed]);
-				}
+				m_List.Items.AddRange(shown);
 			}
 		}
 

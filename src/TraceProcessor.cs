@@ -30,15 +30,13 @@ namespace TB5TraceView
 			}
 		}
 
-		// The messages received since the last Delete
-		public TraceMessage[] Messages
+		// The messages received since the last Delete, from the index on
+		public TraceMessage[] GetMessages(int index)
 		{
-			get
+			lock (m_Messages)
 			{
-				lock (m_Messages)
-				{
-					return m_Messages.ToArray();
-				}
+				int start = Math.Min(index, m_Messages.Count);
+				return m_Messages.GetRange(start, m_Messages.Count - start).ToArray();
 			}
 		}
 

@@ -52,7 +52,7 @@ public class TraceViewTests
 		Assert.Equal(1, connects);
 		Assert.Equal(2, added.Count);
 		Assert.Equal(new[] { "Error  Core  main.c(42)  out of memory", "Info  Api  api.c(7)  called\topen" }, added.Select(msg => msg.ToString()));
-		Assert.Equal(added, processor.Messages);
+		Assert.Equal(added, processor.GetMessages(0));
 	}
 
 	[Fact]
