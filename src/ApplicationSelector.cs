@@ -24,22 +24,21 @@ namespace TB5TraceView
     public static Hashtable GetRunningObjectTable()
     {
       Hashtable hashtable = new Hashtable();
-      IntPtr zero = IntPtr.Zero;
       ComTypes.IRunningObjectTable prot;
       ComTypes.IEnumMoniker enumMoniker;
       ComTypes.IMoniker[] rgelt = new ComTypes.IMoniker[1];
       GetRunningObjectTable(0, out prot);
       prot.EnumRunning(out enumMoniker);
       enumMoniker.Reset();
-      while (enumMoniker.Next(1, rgelt, zero) == 0)
+      while (enumMoniker.Next(1, rgelt, IntPtr.Zero) == 0)
       {
         ComTypes.IBindCtx ppbc;
         CreateBindCtx(0, out ppbc);
         string ppszDisplayName;
-        rgelt[0].GetDisplayName(ppbc, (ComTypes.IMoniker) null, out ppszDisplayName);
+        rgelt[0].GetDisplayName(ppbc, null, out ppszDisplayName);
         object ppunkObject;
         prot.GetObject(rgelt[0], out ppunkObject);
-        hashtable[(object) ppszDisplayName] = ppunkObject;
+        hashtable[ppszDisplayName] = ppunkObject;
       }
       return hashtable;
     }
@@ -48,15 +47,14 @@ namespace TB5TraceView
     public static ArrayList GetIDEInstances()
     {
       ArrayList arrayList = new ArrayList();
-      Hashtable runningObjectTable = ApplicationSelector.GetRunningObjectTable();
-      IDictionaryEnumerator enumerator = runningObjectTable.GetEnumerator();
+      IDictionaryEnumerator enumerator = ApplicationSelector.GetRunningObjectTable().GetEnumerator();
       while (enumerator.MoveNext())
       {
         if (((string) enumerator.Key).StartsWith("!VisualStudio.DTE"))
         {
           EnvDTE._DTE dte = enumerator.Value as EnvDTE._DTE;
           if (dte != null)
-            arrayList.Add((object) new IDEInstance(dte));
+            arrayList.Add(new IDEInstance(dte));
         }
       }
       return arrayList;
@@ -66,7 +64,7 @@ namespace TB5TraceView
     public void OpenFile(string fileName, int line)
     {
       ArrayList ideInstances = ApplicationSelector.GetIDEInstances();
-      EnvDTE._DTE app = (EnvDTE._DTE) null;
+      EnvDTE._DTE app = null;
       switch (ideInstances.Count)
       {
         case 0:
@@ -96,7 +94,7 @@ namespace TB5TraceView
       }
       if (app == null)
         return;
-      Window window = app.OpenFile((string) null, fileName);
+      Window window = app.OpenFile(null, fileName);
       EnvDTE.TextSelection selection = window.Document.Selection as EnvDTE.TextSelection;
       window.Activate();
       selection.GotoLine(line, true);
