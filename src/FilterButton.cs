@@ -11,9 +11,6 @@ namespace TB5TraceView
         private EnumTraceLevel m_Level;
         public FilterButton(EnumTraceGroup groupMask, TraceFilter filter, EnumTraceLevel level) : base()
         {
-            System.ComponentModel.ComponentResourceManager resources = 
-                new System.ComponentModel.ComponentResourceManager(typeof(ErrorViewMainForm));
-
             this.Image = GetButtonImage(level);
             this.Click += new System.EventHandler(this.OnFilterButtonClick);
 
@@ -57,7 +54,7 @@ namespace TB5TraceView
 
                     if (Control.ModifierKeys == Keys.Shift)
                     {
-                        for (EnumTraceLevel level = m_Level; (byte)level !=0; level = (EnumTraceLevel)((byte)level >> 1))
+                        for (EnumTraceLevel level = m_Level; level != EnumTraceLevel.None; level = (EnumTraceLevel)((byte)level >> 1))
                         {
                             m_Filter.ClearFilterBit(m_GroupMask, level);
                         }
@@ -73,7 +70,7 @@ namespace TB5TraceView
                     Checked = true;
                     if (Control.ModifierKeys == Keys.Shift)
                     {
-                        for (EnumTraceLevel level = m_Level; (byte)level <= 16; level = (EnumTraceLevel)((byte)level << 1))
+                        for (EnumTraceLevel level = m_Level; level <= EnumTraceLevel.Fatal; level = (EnumTraceLevel)((byte)level << 1))
                         {
                             m_Filter.SetFilterBit(m_GroupMask, level);
                         }
