@@ -47,7 +47,7 @@ namespace TB5TraceView
     public static ArrayList GetIDEInstances()
     {
       ArrayList arrayList = new ArrayList();
-      IDictionaryEnumerator enumerator = ApplicationSelector.GetRunningObjectTable().GetEnumerator();
+      IDictionaryEnumerator enumerator = GetRunningObjectTable().GetEnumerator();
       while (enumerator.MoveNext())
       {
         if (((string) enumerator.Key).StartsWith("!VisualStudio.DTE"))
@@ -63,7 +63,7 @@ namespace TB5TraceView
     // Open file in DevEnvironment
     public void OpenFile(string fileName, int line)
     {
-      ArrayList ideInstances = ApplicationSelector.GetIDEInstances();
+      ArrayList ideInstances = GetIDEInstances();
       EnvDTE._DTE app = null;
       switch (ideInstances.Count)
       {
@@ -73,11 +73,11 @@ namespace TB5TraceView
           app = ((IDEInstance) ideInstances[0]).Application;
           break;
         default:
-          if (ApplicationSelector.m_lastSelectedIDE != null)
+          if (m_lastSelectedIDE != null)
           {
             foreach (IDEInstance ideInstance in ideInstances)
             {
-              if (ideInstance.Version == ApplicationSelector.m_lastSelectedIDE.Version && ideInstance.SolutionFile == ApplicationSelector.m_lastSelectedIDE.SolutionFile)
+              if (ideInstance.Version == m_lastSelectedIDE.Version && ideInstance.SolutionFile == m_lastSelectedIDE.SolutionFile)
                 app = ideInstance.Application;
             }
           }
@@ -87,7 +87,7 @@ namespace TB5TraceView
             if (selectIde.ShowDialog() != DialogResult.OK)
               break;
             app = ((IDEInstance) ideInstances[selectIde.SelectedIndex]).Application;
-            ApplicationSelector.m_lastSelectedIDE = new IDEInstance(((IDEInstance) ideInstances[selectIde.SelectedIndex]).Version, ((IDEInstance) ideInstances[selectIde.SelectedIndex]).SolutionFile);
+            m_lastSelectedIDE = new IDEInstance(((IDEInstance) ideInstances[selectIde.SelectedIndex]).Version, ((IDEInstance) ideInstances[selectIde.SelectedIndex]).SolutionFile);
             break;
           }
           break;
